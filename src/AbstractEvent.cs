@@ -48,8 +48,11 @@ public abstract class AbstractEvent : ScriptableObject
     {
         get
         {
-            // Returns the Android id on every platform.
+#if UNITY_IOS
+            return iOSLeaderboardId;
+#else
             return AndroidLeaderboardId;
+#endif
         }
     }
 
@@ -122,9 +125,9 @@ public abstract class AbstractEvent : ScriptableObject
     public static string FormatTime(float time)
     {
         TimeSpan t = TimeSpan.FromSeconds(time);
-        int min = t.Minutes;
+        // Whole minutes, so hours count as 60 minutes each.
+        int min = (int)t.TotalMinutes;
         int sec = t.Seconds;
-        // Minutes wrap at 60 since only TimeSpan.Minutes is used; hours are dropped.
         int milli = t.Milliseconds / 10;
 
         if (milli >= 100)

@@ -117,9 +117,10 @@ public class ClassicRaceEvent : AbstractEvent
 
     public override float GetRaceProgress(Racer racer)
     {
-        // Progress across all laps: on lap 1 halfway round a 3-lap race gives (1 + 0.5) / 3 = 0.5.
+        // Progress across all laps: CurrentLap is 1 on the first lap, so halfway round lap 1 of a
+        // 3-lap race gives (0 + 0.5) / 3 = 1/6.
         float lapProgress = racer.trackPointInfo.distance / Track.Instance.trackLength;
-        return (racer.CurrentLap + lapProgress) / laps;
+        return (racer.CurrentLap - 1 + lapProgress) / laps;
     }
 
     private void OnRacerCheckPoint(Racer racer, CheckPoint checkPoint)

@@ -16,13 +16,13 @@ public class DataClassRacerScoreEntry
     public DataClassRacerScoreEntry() { }
 
 	/// <summary>
-	/// Position with an ordinal suffix in NGUI superscript markup; every value other than 1 to 3
-	/// gets "th", so 11 gives "11th" but 21 gives "21th".
+	/// Position with an ordinal suffix in NGUI superscript markup, by the last digit: 21 gives
+	/// "21st", while 11 to 13 give "th".
 	/// </summary>
 	public string GetPositionString()
 	{
 		var ord = "th";
-		switch(racer.PositionInRace)
+		switch(racer.PositionInRace % 100 / 10 == 1 ? 0 : racer.PositionInRace % 10)
 		{
 			case 1: ord = "st"; break;
             case 2: ord = "nd"; break;
@@ -33,9 +33,9 @@ public class DataClassRacerScoreEntry
 
     public string GetTimeString()
     {
-        // Minutes here are the TimeSpan component, so a 65-minute race shows 5 minutes.
+        // Whole minutes, so a 65-minute race shows 65.
         var ts = TimeSpan.FromSeconds(racer.RaceTime);
-        var min = ts.Minutes;
+        var min = (int)ts.TotalMinutes;
         var sec = ts.Seconds;
         // Hundredths of a second: 4567 ms gives 56, so the result stays in 0 to 99 and the carry
         // below never fires.
@@ -50,13 +50,17 @@ public class DataClassRacerScoreEntry
 
     internal IEnumerator Update(GameObject gameObject, ControlLabel timeLabel, ControlLabel posLabel)
     {
-        // do-while shows at least one refresh even if the racer has already finished, and the last
-        // update happens after the finish.
-        do
+        // Shows at least one refresh even if the racer has already finished, and the last update
+        // happens after the finish.
+        while (true)
         {
             posLabel.text = GetPositionString();
             timeLabel.text = GetTimeString();
+            if (racer.FinishedRace)
+            {
+                yield break;
+            }
             yield return new WaitForSeconds(0.5f);
-        } while (!racer.FinishedRace);
+        }
     }
 }

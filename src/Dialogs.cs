@@ -180,9 +180,6 @@ public static class Dialogs
         DialogManager.Open(Loc("Quit"), Loc("Are you sure you want to quit?"), Loc("No"), closeableAction, Loc("Yes"), () =>
         {
             DialogManager.Dismiss();
-            // The handler is added and then removed once, so the net count of this handler in the
-            // list is unchanged by these two lines.
-            AndroidBackButtonController.Instance.onBackPressed.Add(closeableAction);
             AndroidBackButtonController.Instance.onBackPressed.Remove(closeableAction);
             quit();
         }, true);
@@ -336,19 +333,18 @@ public static class Dialogs
 	}
     
     /// <summary>
-    /// The first button is labelled No but calls callbackWatch, and the second, labelled Yes, calls
-    /// callbackDont.
+    /// The first button, No, calls callbackDont, and the second, Yes, calls callbackWatch.
     /// </summary>
     public static void WatchVidForBoost(Action callbackWatch, Action callbackDont)
     {
         DialogManager.Open(Loc("FREE POWERUP?"), Loc("Do you want to watch a video for a free boost?"), Loc("No"), () =>
         {
             DialogManager.Dismiss();
-            callbackWatch();
+            callbackDont();
         }, Loc("Yes"), () =>
         {
             DialogManager.Dismiss();
-            callbackDont();
+            callbackWatch();
         }, false);
     }
     

@@ -51,7 +51,7 @@ public class PlaneCameraManager : MonoBehaviour {
             if(smooth)
             {
                 // Look at and dampen the rotation
-                Quaternion rotation = Quaternion.LookRotation(this._myTransform.position - target.position);
+                Quaternion rotation = Quaternion.LookRotation(target.position - this._myTransform.position);
                 this._myTransform.rotation = Quaternion.Slerp(this._myTransform.rotation, rotation, Time.deltaTime * damping);
             }
             else

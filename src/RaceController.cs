@@ -614,12 +614,12 @@ public class RaceController : MonoBehaviour
 
         Debug.Log(currentEvent.aiLeauge.vehicleClass);
         var vehicles = currentEvent.aiLeauge.vehicleClass.vehicles;
-        // aiCount / 3 is integer division before CeilToInt, so 7 AI gives 2, not 3.
-        Racer.aiUpdateFrequency = Mathf.CeilToInt(currentEvent.aiCount / 3);
+        // One AI decision every aiCount / 3 fixed ticks, rounded up: 7 AI gives 3.
+        Racer.aiUpdateFrequency = Mathf.CeilToInt(currentEvent.aiCount / 3f);
 
-        // Also integer division: 7 AI with 3 vehicles gives 2 copies (6 vehicles); the queue is
-        // refilled from the same list when it runs out.
-        for (int i = 0; i < Mathf.Ceil(currentEvent.aiCount / vehicles.Count); i++)
+        // Enough copies for every AI, rounded up: 7 AI with 3 vehicles gives 3 copies (9 vehicles);
+        // the queue is refilled from the same list when it runs out.
+        for (int i = 0; i < Mathf.Ceil((float)currentEvent.aiCount / vehicles.Count); i++)
         {
             shuffledVehicles.AddRange(currentEvent.aiLeauge.vehicleClass.vehicles);
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static RaceController;
 
 public class RaceEventToggle : MonoBehaviour
 {

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A powerup a racer can carry.
+/// </summary>
+public class AbilityConfig : ScriptableObject
+{
+    public string id;
+}
