@@ -7,8 +7,6 @@ public class RacerCamera : MonoBehaviour
 {
     public Vector3 offset = new Vector3(0f, 3f, -10f);
 
-    private int targetIndex;
-
     public static RacerCamera Instance { get; private set; }
 
     public Racer target { get; private set; }
@@ -21,8 +19,7 @@ public class RacerCamera : MonoBehaviour
     public void ShowNextPostRaceTarget()
     {
         var racers = RaceController.Instance.racers;
-        this.targetIndex = (this.targetIndex + 1) % racers.Count;
-        this.target = racers[this.targetIndex];
+        this.target = racers[(racers.IndexOf(this.target) + 1) % racers.Count];
     }
 
     void LateUpdate()
