@@ -262,7 +262,7 @@ public static class RaceScene
         return label;
     }
 
-    static UIMenuController Menu(string name, Transform parent)
+    public static UIMenuController Menu(string name, Transform parent)
     {
         UIMenuController menu = Add<UIMenuController>(name, parent);
         menu.gameObject.AddComponent<MenuTweenBinding>().tween = menu.gameObject.AddComponent<TweenToggle>();
