@@ -100,6 +100,8 @@ namespace UnityEngine
             Random.seed = 0;
             Application.internetReachability = NetworkReachability.NotReachable;
             SystemInfo.supportsAccelerometer = false;
+            Screen.width = 1280;
+            Screen.height = 720;
         }
 
         static void Frame()
