@@ -44,12 +44,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public float time;
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-        }
 
         public void Rewind()
         {

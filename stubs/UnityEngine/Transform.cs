@@ -67,11 +67,6 @@ namespace UnityEngine
             get { return rotation * Vector3.up; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Transform GetChild(int index)
         {
             return children[index];
