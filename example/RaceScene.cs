@@ -226,14 +226,15 @@ public static class RaceScene
         global.fade.color = new Color(0f, 0f, 0f, 1f);
         global.pauseMenu = Menu("Pause Menu", global.transform);
         PauseUIController pause = global.pauseMenu.gameObject.AddComponent<PauseUIController>();
-        Button("Resume", pause.transform, pause.gameObject, "OnClick_Resume");
-        Button("Quit", pause.transform, pause.gameObject, "OnClick_Quit");
+        Transform pausePanel = pause.GetComponent<MenuTweenBinding>().tween.transform;
+        Button("Resume", pausePanel, pause.gameObject, "OnClick_Resume");
+        Button("Quit", pausePanel, pause.gameObject, "OnClick_Quit");
         UILeaderboardController leaderboard = Add<UILeaderboardController>("Leaderboard", global.transform);
         leaderboard.entries = leaderboard.transform;
 
         hud.eventOverMenu = Menu("Event Over Menu", global.transform);
         EventOverUIController eventOver = hud.eventOverMenu.gameObject.AddComponent<EventOverUIController>();
-        Transform panel = eventOver.transform;
+        Transform panel = eventOver.GetComponent<MenuTweenBinding>().tween.transform;
         eventOver.stars = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
@@ -246,11 +247,11 @@ public static class RaceScene
         eventOver.coinLabel = Add<UILabel>("Coin Label", eventOver.toggle.transform);
         eventOver.currencyLabel = Add<ControlNumberLabel>("Coins", panel);
         eventOver.currencyLabel.label = eventOver.currencyLabel.gameObject.AddComponent<UILabel>();
-        eventOver.continueButtonToggle = ButtonToggle("Continue", eventOver, "OnClick_Continue");
-        eventOver.restartButtonToggle = ButtonToggle("Restart", eventOver, "OnClick_Restart");
-        eventOver.cameraButtonToggle = ButtonToggle("Change Camera", eventOver, "OnChangeCamera");
-        eventOver.facebookButtonToggle = ButtonToggle("Facebook", eventOver, "PostFacebook");
-        eventOver.twitterButtonToggle = ButtonToggle("Twitter", eventOver, "PostTwitter");
+        eventOver.continueButtonToggle = ButtonToggle("Continue", panel, eventOver, "OnClick_Continue");
+        eventOver.restartButtonToggle = ButtonToggle("Restart", panel, eventOver, "OnClick_Restart");
+        eventOver.cameraButtonToggle = ButtonToggle("Change Camera", panel, eventOver, "OnChangeCamera");
+        eventOver.facebookButtonToggle = ButtonToggle("Facebook", panel, eventOver, "PostFacebook");
+        eventOver.twitterButtonToggle = ButtonToggle("Twitter", panel, eventOver, "PostTwitter");
         eventOver.coinParticles = Add<ParticleSystem>("Coin Particles", panel);
         root.SetActive(true);
     }
@@ -265,12 +266,12 @@ public static class RaceScene
     public static UIMenuController Menu(string name, Transform parent)
     {
         UIMenuController menu = Add<UIMenuController>(name, parent);
-        menu.gameObject.AddComponent<MenuTweenBinding>().tween = menu.gameObject.AddComponent<TweenToggle>();
+        menu.gameObject.AddComponent<MenuTweenBinding>().tween = Add<TweenToggle>("Panel", menu.transform);
         return menu;
     }
 
-    static TweenToggle ButtonToggle(string name, EventOverUIController eventOver, string message)
+    static TweenToggle ButtonToggle(string name, Transform panel, EventOverUIController eventOver, string message)
     {
-        return Button(name, eventOver.transform, eventOver.gameObject, message).gameObject.AddComponent<TweenToggle>();
+        return Button(name, panel, eventOver.gameObject, message).gameObject.AddComponent<TweenToggle>();
     }
 }

@@ -20,8 +20,6 @@ public class DialogManager : MonoBehaviour
 
     public static DialogManager Instance { get; private set; }
 
-    public bool flag { get; private set; }
-
     public bool isNative { get; private set; }
 
     void Awake()
@@ -31,17 +29,17 @@ public class DialogManager : MonoBehaviour
 
     public static void Open(string title, string message)
     {
-        Instance.Show(title, message, null, null, null, null, false, false);
+        Instance.Show(title, message, null, null, null, null, false);
     }
 
     public static void Open(string title, string message, string button, Action action, bool flag)
     {
-        Instance.Show(title, message, button, action, null, null, flag, false);
+        Instance.Show(title, message, button, action, null, null, false);
     }
 
     public static void Open(string title, string message, string button1, Action action1, string button2, Action action2, bool flag)
     {
-        Instance.Show(title, message, button1, action1, button2, action2, flag, false);
+        Instance.Show(title, message, button1, action1, button2, action2, false);
     }
 
     /// <summary>
@@ -49,7 +47,7 @@ public class DialogManager : MonoBehaviour
     /// </summary>
     public static void OpenNative(string title, string message, string button1, Action action1, string button2, Action action2)
     {
-        Instance.Show(title, message, button1, action1, button2, action2, false, true);
+        Instance.Show(title, message, button1, action1, button2, action2, true);
     }
 
     public static void Dismiss()
@@ -57,7 +55,7 @@ public class DialogManager : MonoBehaviour
         Instance.window.SetActive(false);
     }
 
-    void Show(string title, string message, string button1, Action action1, string button2, Action action2, bool flag, bool native)
+    void Show(string title, string message, string button1, Action action1, string button2, Action action2, bool native)
     {
         this.window.SetActive(true);
         this.title.text = title;
@@ -68,7 +66,6 @@ public class DialogManager : MonoBehaviour
         this.button2Label.text = button2;
         this.action1 = action1;
         this.action2 = action2;
-        this.flag = flag;
         this.isNative = native;
     }
 
@@ -82,8 +79,13 @@ public class DialogManager : MonoBehaviour
         this.Press(this.action2);
     }
 
+    /// <summary>
+    /// The pressed action comes off the back button's list, so a back press answers only the
+    /// dialog on screen.
+    /// </summary>
     void Press(Action action)
     {
+        AndroidBackButtonController.Instance.onBackPressed.Remove(action);
         if (this.isNative)
         {
             Dismiss();

@@ -27,10 +27,13 @@ public static class FuelManager
         return PlayerPrefs.GetInt("fuel_" + vehicle.vehicleName, (int)GetMaxFuel(vehicle));
     }
 
+    /// <summary>
+    /// A plane unlocked with cash races on infinite fuel.
+    /// </summary>
     public static bool hasEnoughFuel(Vehicle vehicle)
     {
         RecalculateFuel(vehicle);
-        return GetVehicleFuel(vehicle) >= GetFuelCost();
+        return ProfileManager.wasUnlockedWithCash(vehicle.vehicleName) || GetVehicleFuel(vehicle) >= GetFuelCost();
     }
 
     /// <summary>

@@ -60,8 +60,9 @@ public class HUDController : MonoBehaviour
     }
 
     /// <summary>
-    /// On Finished the race's result becomes the active one, the race moves on to PostRace, each
-    /// racer's row keeps its place and time, and the end-of-event screen opens.
+    /// On Finished the race's result becomes the active one, each racer's row keeps its place and
+    /// time, the end-of-event screen opens, and after the Finished state has run the race moves on
+    /// to PostRace.
     /// </summary>
     void OnRaceStateChanged(RaceController raceController, RaceController.RaceControllerState state)
     {
@@ -70,12 +71,18 @@ public class HUDController : MonoBehaviour
             return;
         }
         PlayState.current.activeEventResult = raceController.currentResult;
-        raceController.state = RaceController.RaceControllerState.PostRace;
+        this.StartCoroutine(this.PostRace(raceController));
         for (int i = 0; i < raceController.racers.Count && i < this.positionLabels.Length; i++)
         {
             var entry = new DataClassRacerScoreEntry { racer = raceController.racers[i], name = raceController.racers[i].name };
             this.StartCoroutine(entry.Update(this.gameObject, this.timeLabels[i], this.positionLabels[i]));
         }
         GlobalUI.Instance.OpenMenu(this.eventOverMenu);
+    }
+
+    IEnumerator PostRace(RaceController raceController)
+    {
+        yield return null;
+        raceController.state = RaceController.RaceControllerState.PostRace;
     }
 }

@@ -30,9 +30,12 @@ public static class ProfileManager
         PlayerPrefs.SetInt(ResultKey(league, leagueEvent), (int)result);
     }
 
+    /// <summary>
+    /// A race run with no league picked keeps its result under no league's name.
+    /// </summary>
     static string ResultKey(League league, AbstractEvent leagueEvent)
     {
-        return "result_" + league.name + "_" + leagueEvent.id;
+        return "result_" + (league == null ? string.Empty : league.name) + "_" + leagueEvent.id;
     }
 
     public static League GetCurrentLeague()

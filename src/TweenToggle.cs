@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Shows and hides its object with a timed scale tween, run by its Update in unscaled time so that it
-/// also plays while the game is paused.
+/// also plays while the game is paused. The object is inactive once hidden, so a hidden button takes
+/// no press.
 /// </summary>
 public class TweenToggle : MonoBehaviour
 {
@@ -66,6 +67,10 @@ public class TweenToggle : MonoBehaviour
         this.isShown = show;
         this.onComplete = callback;
         this.isTweening = true;
+        if (show)
+        {
+            this.gameObject.SetActive(true);
+        }
         if (instant)
         {
             this.progress = show ? 1f : 0f;
@@ -91,6 +96,7 @@ public class TweenToggle : MonoBehaviour
     {
         this.isTweening = false;
         this.transform.localScale = this.shownScale * this.progress;
+        this.gameObject.SetActive(this.isShown);
         Action callback = this.onComplete;
         this.onComplete = null;
         if (callback != null)

@@ -27,14 +27,26 @@ public class DialogTests : SceneTest
         Assert.Equal("Tail Drift could not complete your purchase.", Dialog.message.text);
         Assert.Equal("Ok", Dialog.button1Label.text);
         Assert.False(Dialog.button2.activeSelf);
-        Assert.False(Dialog.flag);
         Press(Dialog.button1);
         Assert.False(Dialog.window.activeSelf);
 
         Dialogs.InternetUnavailable();
-        Assert.True(Dialog.flag);
         PressBack();
         Assert.False(Dialog.window.activeSelf);
+    }
+
+    [Fact]
+    public void DialogClosedByItsButtonLeavesNoBackHandler()
+    {
+        int powerups = 0;
+        Dialogs.YouGotAPowerUp(() => powerups++, "Boost");
+        Press(Dialog.button1);
+        var answers = new List<bool>();
+        Dialogs.NotEnoughCoins(answers.Add);
+        PressBack();
+        Assert.Equal(1, powerups);
+        Assert.Equal(new[] { false }, answers);
+        Assert.Empty(BackHandlers);
     }
 
     [Fact]

@@ -35,6 +35,17 @@ public class EventOverTests : SceneTest
     }
 
     [Fact]
+    public void RaceWithNoLeaguePickedPaysItsTiersCoins()
+    {
+        RaceController race = RaceScene.Build();
+        PlayState.current.activeLeague = null;
+        Assert.True(EngineHost.StepUntil(Counted, 30000));
+
+        Assert.Equal(race.currentResult.tier.coins, ProfileManager.coins);
+        Assert.Equal(race.currentResult.result, ProfileManager.GetEventResult(null, race.currentEvent));
+    }
+
+    [Fact]
     public void RaceOpensTheScreenWhichCountsTheRewardAndContinuesToTheTitle()
     {
         bool titleLoaded = false;

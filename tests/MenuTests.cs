@@ -69,7 +69,11 @@ public class MenuTests : SceneTest
         Assert.True(title.hasOpenMenu);
         Step(0.2f);
         Assert.False(title.hasOpenMenu);
-        Assert.Equal(Vector3.zero, menu.transform.localScale);
+        Assert.Equal(Vector3.zero, tween.transform.localScale);
+        Assert.False(tween.gameObject.activeSelf);
+
+        title.OpenMenu(menu);
+        Assert.True(tween.gameObject.activeSelf && tween.isShown);
     }
 
     [Fact]

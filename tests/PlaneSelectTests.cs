@@ -136,6 +136,28 @@ public class PlaneSelectTests : SceneTest
     }
 
     [Fact]
+    public void PlaneBoughtWithCashRacesAtZeroFuel()
+    {
+        bool raceLoaded = false;
+        EngineHost.RegisterScene("Race", () => raceLoaded = true);
+        Build();
+        panel.carrossel.Next();
+        for (int i = 0; i < 5; i++)
+        {
+            FuelManager.ConsumeFuel(Plane);
+        }
+        StoreController.Instance.AddProduct(Plane.myIap.productId, "$1.99");
+        Click(panel.buyRealButton);
+        StoreController.Instance.CompletePurchase(true);
+        Click(Dialog.button1.GetComponent<ControlButton>());
+
+        Click(panel.raceButton);
+        EngineHost.Step();
+        Assert.False(Dialog.window.activeSelf);
+        Assert.True(raceLoaded);
+    }
+
+    [Fact]
     public void SelectWithTooLittleFuelAsksToRefuelAndPayingRefuelsThenRaces()
     {
         bool raceLoaded = false;
@@ -224,13 +246,15 @@ public class PlaneSelectTests : SceneTest
     }
 
     [Fact]
-    public void ActionButtonSwapsBuyAndRaceAndRunsThePurchase()
+    public void ActionButtonPressesOnlyTheShownHalf()
     {
-        Services();
+        bool raceLoaded = false;
+        EngineHost.RegisterScene("Race", () => raceLoaded = true);
+        Build();
         GameObject root = RaceScene.Root("Action Button");
         PlaneSelectActionButton button = root.AddComponent<PlaneSelectActionButton>();
-        button.buyButton = RaceScene.Add<TweenToggle>("Buy", root.transform);
-        button.raceButton = RaceScene.Add<TweenToggle>("Race", root.transform);
+        button.buyButton = Half("Buy", root, root, "Purchase");
+        button.raceButton = Half("Race", root, panel.gameObject, "OnPress_Select");
         button.price = RaceScene.Add<ControlLabel>("Price", root.transform);
         button.price.label = button.price.gameObject.AddComponent<UILabel>();
         root.SetActive(true);
@@ -241,13 +265,29 @@ public class PlaneSelectTests : SceneTest
         button.Purchase();
         Assert.Equal(0, purchases);
         Step(0.3f);
-        button.Purchase();
+        button.Activate();
+        EngineHost.Step();
         Assert.Equal(1, purchases);
+        Assert.False(raceLoaded);
 
         button.SetToRace();
         Step(0.1f);
         Assert.False(button.buyButton.isShown || button.raceButton.isShown);
         Step(0.5f);
-        Assert.True(button.raceButton.isShown && !button.raceButton.isTweening);
+        Assert.False(button.buyButton.gameObject.activeSelf);
+        button.Activate();
+        EngineHost.Step();
+        Assert.Equal(1, purchases);
+        Assert.True(raceLoaded);
+    }
+
+    /// <summary>
+    /// A half of the action button, laid out hidden: its press sends the message to the target.
+    /// </summary>
+    static TweenToggle Half(string name, GameObject parent, GameObject target, string message)
+    {
+        ControlButton half = RaceScene.Button(name, parent.transform, target, message);
+        half.gameObject.SetActive(false);
+        return half.gameObject.AddComponent<TweenToggle>();
     }
 }

@@ -42,6 +42,29 @@ public class RaceTests : SceneTest
     }
 
     [Fact]
+    public void RaceEntersEachStateInOrderAndReportsItsResult()
+    {
+        var states = new System.Collections.Generic.List<State>();
+        RaceController.RaceStateChangedEventHandler record = (controller, state) => states.Add(state);
+        RaceController.OnRaceStateChanged += record;
+        var output = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            RaceController race = StartRace(State.PostRace);
+            Assert.Equal(new[] { State.Loading, State.PreStart, State.Countdown, State.Racing, State.Finished, State.PostRace }, states);
+            Assert.Contains("Analytics: win Cloud Circuit " + race.currentResult.result, output.ToString());
+            Assert.Equal(ControlMode.None, ControlManager.Instance.deviceControlMode);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+            RaceController.OnRaceStateChanged -= record;
+        }
+    }
+
+    [Fact]
     public void FinishedRacersRankByTimeAheadOfTheOthersByLapThenDistance()
     {
         new RaceState { raceStartTime = 0f };
@@ -203,7 +226,7 @@ public class RaceTests : SceneTest
         bool titleLoaded = false;
         EngineHost.RegisterScene(TitleUI.sceneName, () => titleLoaded = true);
         RaceController race = StartRace(State.Racing);
-        Transform pauseMenu = GlobalUI.Instance.pauseMenu.transform;
+        Transform pauseMenu = GlobalUI.Instance.pauseMenu.GetComponent<MenuTweenBinding>().tween.transform;
 
         EngineHost.ApplicationPause(true);
         Assert.True(race.IsPaused && GlobalUI.isOpen);
