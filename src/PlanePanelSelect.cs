@@ -62,6 +62,10 @@ public class PlanePanelSelect : MonoBehaviour {
         this.fuelBar.onFuelRefresh -= this.fuelBar_onFuelRefresh;
     }
 
+    void OnDestroy() {
+        StoreController.Instance.iapLoaded -= this.RefreshAfterFoundIap;
+    }
+
     private void fuelBar_onFuelRefresh() {
         this.Refresh();
     }

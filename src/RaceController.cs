@@ -320,9 +320,7 @@ public class RaceController : MonoBehaviour
                 if (b)
                 {
                     GA.API.Design.NewEvent("Start Boost:Coins:Payed");
-                    // Clears the busy flag before granting, so the race can continue once the
-                    // powerup dialog is done.
-                    hasWatchedAVideo = false;
+                    // The powerup dialog's callback clears the busy flag once it is closed.
                     GetBoostCallback(b);
                 }
                 else
@@ -333,7 +331,7 @@ public class RaceController : MonoBehaviour
                         {
                             ShopService.PurchaseBoost(boostPrice, delegate(bool b2)
                                 {
-                                    hasWatchedAVideo = false;
+                                    hasWatchedAVideo = b2;
                                     GetBoostCallback(b2);
                                 });
                         }

@@ -140,13 +140,16 @@ public class RaceTests : SceneTest
         Assert.True(race.isRecommendedRank(plane));
     }
 
-    [Fact]
-    public void AIDecidesEveryThirdOfItsCountInFixedTicks()
+    [Theory]
+    [InlineData(7, 3)]
+    [InlineData(2, 1)]
+    public void AIDecidesEveryThirdOfItsCountInFixedTicks(int aiCount, int frequency)
     {
         RaceController race = RaceScene.Build();
-        race.currentEvent.aiCount = 7;
+        race.currentEvent.aiCount = aiCount;
         EngineHost.StepUntil(() => race.state == State.Racing, 20000);
-        Assert.Equal(3, Racer.aiUpdateFrequency);
+        Assert.Equal(frequency, Racer.aiUpdateFrequency);
+        Assert.Equal(Mathf.Min(aiCount, 5) + 1, race.racers.Count);
 
         Racer ai = race.racers.First(r => !r.isPlayer);
         AIControls controls = ai.GetComponent<AIControls>();
@@ -155,7 +158,7 @@ public class RaceTests : SceneTest
             ai.throttle = 0f;
             controls.targetThrottle = 0.5f;
             EngineHost.Step();
-            Assert.Equal(ai.FixedTick % 3 == 0 ? 0.5f : 0f, ai.throttle);
+            Assert.Equal(ai.FixedTick % frequency == 0 ? 0.5f : 0f, ai.throttle);
         }
     }
 
@@ -172,6 +175,8 @@ public class RaceTests : SceneTest
         {
             Assert.True(DialogOpen("POWERUP"));
             Assert.Equal("You got Boost", Dialog.message.text);
+            EngineHost.Step(200);
+            Assert.Equal(string.Empty, HUDController.Instance.countdownLabel.text);
             Click(Dialog.button1.GetComponent<ControlButton>());
         }
         else
