@@ -57,7 +57,7 @@ public class PlaneCameraManager : MonoBehaviour {
             else
             {
                 // Just lookat
-                this._myTransform.rotation = Quaternion.FromToRotation(Vector3.forward, (new Vector3(target.position.x, target.position.y, target.position.z) - _myTransform.position).normalized);
+                this._myTransform.rotation = Quaternion.FromToRotation(Vector3.forward, (target.position - _myTransform.position).normalized);
             }
         }
     }

@@ -19,7 +19,7 @@ public class RaceEventToggle : MonoBehaviour
 
 	public void Start()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	public void OnDestroy()
@@ -33,12 +33,12 @@ public class RaceEventToggle : MonoBehaviour
 		{
 			if (currentState == showState)
 			{
-				base.gameObject.SetActive(value: true);
+				gameObject.SetActive(true);
 			}
 			// Checked after show, so if both states are equal, the object ends hidden.
 			if (currentState == hideState)
 			{
-				base.gameObject.SetActive(value: false);
+				gameObject.SetActive(false);
 			}
 		}
 	}
