@@ -36,7 +36,6 @@ public class PlanePanelSelect : MonoBehaviour {
     public FuelBar fuelBar;
     void Awake() {
         this.planeSelectController = NGUITools.FindInParents<PlaneSelectController>(this.gameObject);
-        this.planeSelectController = NGUITools.FindInParents<PlaneSelectController>(this.gameObject);
     }
 
     // Use this for initialization
@@ -77,8 +76,8 @@ public class PlanePanelSelect : MonoBehaviour {
     public void Refresh() {
         this.statPanel.Refresh();
         
-        bool nowner = ProfileManager.isVehicleUnlocked(PlayState.current.activeVehicle);
-        if(nowner) {
+        bool unlocked = ProfileManager.isVehicleUnlocked(PlayState.current.activeVehicle);
+        if(unlocked) {
             this.raceButton.gameObject.SetActive(true);
             this.buyButton.gameObject.SetActive(false);
             this.buyRealButton.gameObject.SetActive(false);
