@@ -280,8 +280,6 @@ public class ClassicRaceEvent : AbstractEvent
             return;
         }
 
-        Racer player = controller.Player;
-
         // Update order of unfinished racers
         List<Racer> unfinished = new List<Racer>();
         int finishedRacers = 0;

@@ -33,7 +33,7 @@ public class RaceController : MonoBehaviour
 
     private static RaceController _instance;
     public EventResult currentResult;
-    private bool hasWatchedAVideo;
+    private bool waitingForStartPowerup;
 
     public Vehicle defaultVehicle;
 
@@ -293,21 +293,21 @@ public class RaceController : MonoBehaviour
             }
         }
 
-        // Holds the race start while a start-powerup purchase or video flow is in progress;
-        // hasWatchedAVideo acts as a busy flag cleared by each branch's dialog callback.
-        while (hasWatchedAVideo)
+        // Holds the race start while a start-powerup purchase or video flow is in progress; each
+        // branch's dialog callback clears the flag.
+        while (waitingForStartPowerup)
         {
             yield return null;
         }
     }
 
     /// <summary>
-    /// Offers a start powerup by video (withVid) or coins. Sets the busy flag first so
+    /// Offers a start powerup by video (withVid) or coins. Sets waitingForStartPowerup first so
     /// PreStartState does not finish leaving PreStart before the outcome dialog is closed.
     /// </summary>
     public void GetStartPowerup(bool withVid)
     {
-        hasWatchedAVideo = true;
+        waitingForStartPowerup = true;
 
         bool giveBoost = false;
         System.Action BuyWithCoins = delegate
@@ -320,7 +320,7 @@ public class RaceController : MonoBehaviour
                 if (b)
                 {
                     GA.API.Design.NewEvent("Start Boost:Coins:Payed");
-                    // The powerup dialog's callback clears the busy flag once it is closed.
+                    // The powerup dialog's callback clears the flag once it is closed.
                     GetBoostCallback(b);
                 }
                 else
@@ -331,14 +331,14 @@ public class RaceController : MonoBehaviour
                         {
                             ShopService.PurchaseBoost(boostPrice, delegate(bool b2)
                                 {
-                                    hasWatchedAVideo = b2;
+                                    waitingForStartPowerup = b2;
                                     GetBoostCallback(b2);
                                 });
                         }
                         else
                         {
                             GetBoostCallback(false);
-                            hasWatchedAVideo = false;
+                            waitingForStartPowerup = false;
                         }
                     });
                     GA.API.Design.NewEvent("Start Boost:Coins:Not enough cash");
@@ -364,7 +364,7 @@ public class RaceController : MonoBehaviour
                         GA.API.Design.NewEvent("Start Boost:Video:Player closed vid");
                         Dialogs.CouldNotFindVideo(delegate
                         {
-                            hasWatchedAVideo = false;
+                            waitingForStartPowerup = false;
                             GetBoostCallback(giveBoost);
                         },
                             delegate { BuyWithCoins(); });
@@ -382,7 +382,7 @@ public class RaceController : MonoBehaviour
             else
             {
                 Dialogs.PleaseWait();
-                Action<bool> a = delegate(bool b)
+                Action<bool> onVideoReady = delegate(bool b)
                 {
                     // A false readiness notice is ignored; only a true one or the failure callback
                     // ends the wait.
@@ -394,7 +394,7 @@ public class RaceController : MonoBehaviour
                         PlayAnAd();
                     }
                 };
-                Action c = delegate
+                Action onNoVideo = delegate
                 {
                     DialogManager.Dismiss();
                     MyFyberManager.instance.onVideoReadyStateChanged = null;
@@ -402,14 +402,14 @@ public class RaceController : MonoBehaviour
                     GA.API.Design.NewEvent("Start Boost:Video:Player closed vid");
                     Dialogs.CouldNotFindVideo(delegate
                         {
-                            hasWatchedAVideo = false;
+                            waitingForStartPowerup = false;
                             GetBoostCallback(giveBoost);
                         },
                         delegate { BuyWithCoins(); });
                 };
 
-                MyFyberManager.instance.onVideoReadyStateChanged = a;
-                MyFyberManager.instance.onFailedToFindAd = c;
+                MyFyberManager.instance.onVideoReadyStateChanged = onVideoReady;
+                MyFyberManager.instance.onFailedToFindAd = onNoVideo;
                 
             }
         }
@@ -451,7 +451,7 @@ public class RaceController : MonoBehaviour
             Dialogs.YouGotAPowerUp(delegate
             {
                 CameraController.Instance.EndIntro();
-                hasWatchedAVideo = false;
+                waitingForStartPowerup = false;
             }, ability.id.ToString());
         }
         else
@@ -604,8 +604,6 @@ public class RaceController : MonoBehaviour
             
         Track track = Track.Instance;
 
-        var playerVehicle = PlayState.current.activeVehicle;
-        
         var playerConfig = RacerConfig.LoadPlayerConfig(currentVehicle);
 
         List<Vehicle> shuffledVehicles = new List<Vehicle>();
