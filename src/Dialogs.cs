@@ -24,8 +24,6 @@ public static class Dialogs
         // Back press runs the same handler as the button, so both close the dialog the same way;
         // nothing here removes it again after the Ok button.
         AndroidBackButtonController.Instance.onBackPressed.Add(onDismiss);
-        // The trailing false is the last argument to DialogManager.Open; dialogs in this file pass
-        // either true or false there.
         DialogManager.Open(Loc("Upgrade Recommended"), string.Format(Loc("This event recommends a rank {0} plane. You can upgrade your plane to improve its rank."), leagueEvent.recommendedRank), Loc("Ok"), onDismiss, false);
     }
 
